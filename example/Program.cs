@@ -48,7 +48,11 @@ static float Number ( string text ) {
 	return float.Parse( text, CultureInfo.InvariantCulture );
 }
 
-// The scene's name, the texts, the health bar, the images shown, the tag counts and the player.
+static string Angle ( Transform turning ) {
+	return turning.rotation.eulerAngles.y.ToString( "0", CultureInfo.InvariantCulture );
+}
+
+// The scene's name, the texts, the health bar, the images shown, the tag counts, the tanks and the player.
 static void PrintScreen () {
 	Console.WriteLine( "== " + Engine.scene );
 	foreach ( Text text in Object.FindObjectsOfType<Text>().Where( t => t.enabled ) ) {
@@ -60,8 +64,11 @@ static void PrintScreen () {
 	var shown = Object.FindObjectsOfType<Behaviour>().Where( b => b.enabled && ( b is RawImage || b is Image ) ).Select( b => b.gameObject.name );
 	Console.WriteLine( "   shown: " + string.Join( ", ", shown ) );
 	Console.WriteLine( "   " + string.Join( ", ", new string[] { "Enemy", "Bolt", "EnemyBolt", "Collectable", "Explosion" }.Select( t => t + " " + GameObject.FindGameObjectsWithTag( t ).Length ) ) );
+	foreach ( GameObject tank in GameObject.FindGameObjectsWithTag( "Enemy" ) ) {
+		Console.WriteLine( "   tank " + tank.transform.position + " turret facing " + Angle( tank.transform.GetChild( 0 ) ) );
+	}
 	GameObject player = GameObject.Find( "PlayerMovementRoot" );
 	if ( player != null ) {
-		Console.WriteLine( "   player " + player.transform.position + " facing " + player.transform.rotation.eulerAngles.y.ToString( "0", CultureInfo.InvariantCulture ) + " " + player.GetComponent<Animator>().state + ", camera " + GameObject.Find( "Main Camera" ).transform.position );
+		Console.WriteLine( "   player " + player.transform.position + " facing " + Angle( player.transform ) + " " + player.GetComponent<Animator>().state + ", camera " + GameObject.Find( "Main Camera" ).transform.position );
 	}
 }

@@ -87,8 +87,9 @@ public static class Scenes {
 		tank.turret = Child( tank.gameObject, "Turret", new Vector3( 0, 2, 0 ) );
 		tank.turretShotSpawn = Child( tank.turret.gameObject, "TurretShotSpawn", new Vector3( 0, 0, 2 ) );
 		tank.gameObject.AddComponent<NavMeshAgent>().speed = 8;
+		// Boxes of one size, so a bolt meets both at once: the tank dies and the bolt leaves an impact.
 		Box( tank.gameObject, new Vector3( 0, 1.5f, 0 ), new Vector3( 5, 3, 6 ), false );
-		Box( tank.gameObject, new Vector3( 0, 1.5f, 0 ), new Vector3( 6, 3.5f, 7 ), true );
+		Box( tank.gameObject, new Vector3( 0, 1.5f, 0 ), new Vector3( 5, 3, 6 ), true );
 		Engine.Prefab( tank.gameObject );
 		logic.enemyTank = tank.gameObject;
 
@@ -110,7 +111,8 @@ public static class Scenes {
 
 	static GameObject Pickup ( Component pickup, Vector3 at ) {
 		pickup.transform.localPosition = at;
-		Box( pickup.gameObject, Vector3.zero, new Vector3( 3, 3, 3 ), true );
+		// Solid, so that only the player's trigger box picks it up, once.
+		Box( pickup.gameObject, Vector3.zero, new Vector3( 3, 3, 3 ), false );
 		return pickup.gameObject;
 	}
 

@@ -342,7 +342,7 @@ public class GameLogicScript : MonoBehaviour {
 	private void HandleRandomEnemySpawn( float deltaTime ) {
 	
 		// no more spawns
-		if ( currentEnemySpawns > maxEnemySpawns) {
+		if ( currentEnemySpawns >= maxEnemySpawns) {
 			return;
 		}
 

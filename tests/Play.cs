@@ -29,6 +29,34 @@ static class Play {
 		}
 	}
 
+	// Holds a button for a frame, then releases it for one.
+	public static void Press ( string button ) {
+		Input.SetButton( button, true );
+		Frames( 1 );
+		Input.SetButton( button, false );
+		Frames( 1 );
+	}
+
+	// Steps until an object with the tag shows up.
+	public static GameObject WaitFor ( string tag ) {
+		for ( int i = 0 ; i < 300 && Count( tag ) == 0 ; i++ ) {
+			Frames( 1 );
+		}
+		return GameObject.FindGameObjectsWithTag( tag )[ 0 ];
+	}
+
+	public static int Count ( string tag ) {
+		return GameObject.FindGameObjectsWithTag( tag ).Length;
+	}
+
+	public static PersistentLogicScript Persistent () {
+		return GameObject.Find( "PersistentLogicAnchor" ).GetComponent<PersistentLogicScript>();
+	}
+
+	public static bool Shown ( string name ) {
+		return GameObject.Find( name ).GetComponent<Behaviour>().enabled;
+	}
+
 	public static void Click ( string button ) {
 		GameObject.Find( button ).GetComponent<Button>().Click();
 	}

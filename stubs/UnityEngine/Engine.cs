@@ -53,19 +53,20 @@ namespace UnityEngine {
 		}
 
 		/// <summary>
-		/// One frame: new contacts, Start where due, Update, coroutines, destroys, a pending load.
+		/// One frame: Start where due, new contacts, Update, coroutines, destroys, a pending load.
 		/// </summary>
 		public static void Step ( float deltaTime ) {
 			Time.deltaTime = deltaTime;
 			time += deltaTime;
 			Input.NextFrame();
-			Contacts();
+			// Start comes before the contacts, as in Unity, so a new object is ready for its first one.
 			foreach ( Behaviour b in Behaviours() ) {
 				if ( ! b.started && b.enabled ) {
 					b.started = true;
 					Send( b, "Start" );
 				}
 			}
+			Contacts();
 			foreach ( Behaviour b in Behaviours() ) {
 				if ( b.started && b.enabled && b.gameObject.activeInHierarchy ) {
 					Send( b, "Update" );

@@ -93,8 +93,7 @@ namespace UnityEngine {
 		}
 
 		static float Degrees ( float radians ) {
-			float degrees = radians / Radians % 360;
-			return degrees < 0 ? ( degrees + 360 ) % 360 : degrees;
+			return ( radians / Radians % 360 + 360 ) % 360;
 		}
 
 		// Looks along forward with Y up; a zero vector gives identity.
@@ -103,7 +102,9 @@ namespace UnityEngine {
 				return identity;
 			}
 			N.Vector3 f = N.Vector3.Normalize( forward.n );
-			N.Vector3 r = N.Vector3.Normalize( N.Vector3.Cross( N.Vector3.UnitY, f ) );
+			N.Vector3 r = N.Vector3.Cross( N.Vector3.UnitY, f );
+			// Straight up or down, right stays X.
+			r = r.LengthSquared() < 1e-10f ? N.Vector3.UnitX : N.Vector3.Normalize( r );
 			N.Vector3 u = N.Vector3.Cross( f, r );
 			return new Quaternion { q = N.Quaternion.CreateFromRotationMatrix( new N.Matrix4x4( r.X, r.Y, r.Z, 0, u.X, u.Y, u.Z, 0, f.X, f.Y, f.Z, 0, 0, 0, 0, 1 ) ) };
 		}
