@@ -35,10 +35,7 @@ namespace UnityEngine {
 
 		// Starts afresh with the named scene, as the host opens its first one.
 		public static void Open ( string name ) {
-			foreach ( GameObject g in objects ) {
-				g.destroyed = true;
-			}
-			objects.Clear();
+			Remove( g => true );
 			routines.Clear();
 			contacts.Clear();
 			quit = false;
@@ -73,17 +70,18 @@ namespace UnityEngine {
 				}
 			}
 			foreach ( Routine routine in routines.ToList() ) {
-				if ( time >= routine.resumeAt && ! routine.owner.gameObject.destroyed ) {
+				if ( time >= routine.resumeAt ) {
 					Resume( routine );
 				}
 			}
 			Remove( g => Up( g, x => x.dying ) );
-			routines.RemoveAll( r => r.owner.gameObject.destroyed );
 			if ( pendingLoad != null ) {
 				string name = pendingLoad;
 				pendingLoad = null;
 				Load( name );
 			}
+			// A coroutine stops with its object.
+			routines.RemoveAll( r => r.owner.gameObject.destroyed );
 		}
 
 		// Every object not kept by DontDestroyOnLoad goes; the scene is built and gets Awake.

@@ -21,7 +21,7 @@ namespace UnityEngine {
 		public static GameObject Instantiate ( GameObject original, Vector3 position, Quaternion rotation ) {
 			var map = new Dictionary<Object, Object>();
 			GameObject clone = Clone( original, null, map );
-			foreach ( var pair in map.Where( p => p.Key is Component ).ToList() ) {
+			foreach ( var pair in map.Where( p => p.Key is Component ) ) {
 				foreach ( FieldInfo field in pair.Key.GetType().GetFields( BindingFlags.Public | BindingFlags.Instance ) ) {
 					object value = field.GetValue( pair.Key );
 					field.SetValue( pair.Value, value is Object inside && map.ContainsKey( inside ) ? map[ inside ] : value );
