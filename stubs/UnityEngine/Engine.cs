@@ -57,14 +57,14 @@ namespace UnityEngine {
 			time += deltaTime;
 			Input.NextFrame();
 			// Start comes before the contacts, as in Unity, so a new object is ready for its first one.
-			foreach ( Behaviour b in Behaviours() ) {
+			foreach ( Behaviour b in Object.FindObjectsOfType<Behaviour>() ) {
 				if ( ! b.started && b.enabled ) {
 					b.started = true;
 					Send( b, "Start" );
 				}
 			}
 			Contacts();
-			foreach ( Behaviour b in Behaviours() ) {
+			foreach ( Behaviour b in Object.FindObjectsOfType<Behaviour>() ) {
 				if ( b.started && b.enabled && b.gameObject.activeInHierarchy ) {
 					Send( b, "Update" );
 				}
@@ -107,11 +107,7 @@ namespace UnityEngine {
 		}
 
 		internal static IEnumerable<GameObject> Live () {
-			return objects.Where( g => g.activeInHierarchy && ! g.destroyed );
-		}
-
-		static List<Behaviour> Behaviours () {
-			return Live().SelectMany( g => g.components ).OfType<Behaviour>().ToList();
+			return objects.Where( g => g.activeInHierarchy );
 		}
 
 		internal static void Awake ( IEnumerable<Component> components ) {
@@ -154,10 +150,10 @@ namespace UnityEngine {
 
 		// Boxes on different objects that start to overlap get OnTriggerEnter or OnCollisionEnter.
 		static void Contacts () {
-			List<BoxCollider> boxes = Live().SelectMany( g => g.components ).OfType<BoxCollider>().ToList();
+			BoxCollider[] boxes = Object.FindObjectsOfType<BoxCollider>();
 			var now = new HashSet<(Collider, Collider)>();
-			for ( int i = 0 ; i < boxes.Count ; i++ ) {
-				for ( int j = i + 1 ; j < boxes.Count ; j++ ) {
+			for ( int i = 0 ; i < boxes.Length ; i++ ) {
+				for ( int j = i + 1 ; j < boxes.Length ; j++ ) {
 					BoxCollider a = boxes[ i ], b = boxes[ j ];
 					if ( a.gameObject == b.gameObject || ! a.Overlaps( b ) ) {
 						continue;

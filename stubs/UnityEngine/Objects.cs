@@ -59,7 +59,7 @@ namespace UnityEngine {
 		}
 
 		/// <summary>
-		/// The components of a type on the active objects (for the host).
+		/// The components of a type on the active objects.
 		/// </summary>
 		public static T[] FindObjectsOfType<T> () where T : Component {
 			return Engine.Live().SelectMany( g => g.components ).OfType<T>().ToArray();
