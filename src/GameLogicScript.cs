@@ -234,7 +234,10 @@ public class GameLogicScript : MonoBehaviour {
 		// Turns at most playerTurnSpeed radians per second toward the mouse point.
 		Vector3 newForward = Vector3.RotateTowards(player.transform.forward, directionToLookAt, rotationStep, 0.0f);
 
-		player.transform.rotation = Quaternion.LookRotation( newForward );
+		// Keeps its facing while the mouse ray hits nothing.
+		if ( isValidMousePositionInWorld ) {
+			player.transform.rotation = Quaternion.LookRotation( newForward );
+		}
 	
 		// move player
 		Vector3 cameraForward = Camera.main.transform.forward; 
@@ -273,11 +276,12 @@ public class GameLogicScript : MonoBehaviour {
 
 	private void HandlePlayerShooting( float deltaTime ) {
 	
-		// The timer keeps counting while the mouse ray misses, so a shot may fire as soon as it
-		// hits.
+		// The timer keeps counting while the mouse ray misses, up to one interval, so a shot may
+		// fire as soon as it hits, but no burst.
 		playerLastShotTime += deltaTime;
 
 		if ( isValidMousePositionInWorld == false ) {
+			playerLastShotTime = Mathf.Clamp( playerLastShotTime, 0.0f, playerShootInterval );
 			return;
 		}
 
@@ -348,8 +352,9 @@ public class GameLogicScript : MonoBehaviour {
 
 		enemySpawnCounter += deltaTime;
 
-		// A loop rather than an if, so a long frame can spawn several tanks and catch up.
-		while ( enemySpawnCounter >= enemySpawnRate ) {
+		// A loop rather than an if, so a long frame can spawn several tanks and catch up, up to
+		// the cap.
+		while ( enemySpawnCounter >= enemySpawnRate && currentEnemySpawns < maxEnemySpawns ) {
 
 			// get random spawn gameobject
 			int randomIndex = Random.Range( 0, listOfEnemySpawnGameObjects.Length );
