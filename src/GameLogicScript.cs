@@ -497,7 +497,7 @@ public class GameLogicScript : MonoBehaviour {
 			return 1.0f;
 		}
 		
-		return 1.0f + (float) persistentGameLogicScript.waveNr * 0.075f;
+		return 1.0f + persistentGameLogicScript.waveNr * 0.075f;
 
 	}
 
