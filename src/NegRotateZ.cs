@@ -11,14 +11,14 @@ public class NegRotateZ : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-		Vector3 currentTruckRotation = gameObject.transform.localRotation.eulerAngles;
+		Vector3 currentRotation = gameObject.transform.localRotation.eulerAngles;
 
-		currentTruckRotation.z -= rotationPS * Time.deltaTime;
+		currentRotation.z -= rotationPS * Time.deltaTime;
 		// Wrapped so the angle never goes negative before it is converted back to a rotation.
-		while ( currentTruckRotation.z < 0.0f ) {
-			currentTruckRotation.z += 360.0f;
+		while ( currentRotation.z < 0.0f ) {
+			currentRotation.z += 360.0f;
 		}
-		gameObject.transform.localRotation = Quaternion.Euler( currentTruckRotation );
+		gameObject.transform.localRotation = Quaternion.Euler( currentRotation );
 
 	}
 }

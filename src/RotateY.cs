@@ -11,15 +11,15 @@ public class RotateY : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		
-		Vector3 currentPodRotation = gameObject.transform.localRotation.eulerAngles;
+		Vector3 currentRotation = gameObject.transform.localRotation.eulerAngles;
 
-		currentPodRotation.y += rotationPS * Time.deltaTime;
+		currentRotation.y += rotationPS * Time.deltaTime;
 		// Wrapped down so the angle stays in the range 0 to 360 before it is converted back.
-		while ( currentPodRotation.y >= 360.0f ) {
-			currentPodRotation.y -= 360.0f;
+		while ( currentRotation.y >= 360.0f ) {
+			currentRotation.y -= 360.0f;
 		}
 
-		gameObject.transform.localRotation = Quaternion.Euler( currentPodRotation );
+		gameObject.transform.localRotation = Quaternion.Euler( currentRotation );
 		
 	}
 }

@@ -10,15 +10,15 @@ public class RotateZ : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		
-		Vector3 currentPodRotation = gameObject.transform.localRotation.eulerAngles;
+		Vector3 currentRotation = gameObject.transform.localRotation.eulerAngles;
 		
-		currentPodRotation.z += rotationPS * Time.deltaTime;
+		currentRotation.z += rotationPS * Time.deltaTime;
 		// Wrapped down so the angle stays in the range 0 to 360 before it is converted back.
-		while ( currentPodRotation.z >= 360.0f ) {
-			currentPodRotation.z -= 360.0f;
+		while ( currentRotation.z >= 360.0f ) {
+			currentRotation.z -= 360.0f;
 		}
 		
-		gameObject.transform.localRotation = Quaternion.Euler( currentPodRotation );
+		gameObject.transform.localRotation = Quaternion.Euler( currentRotation );
 		
 	}
 }
