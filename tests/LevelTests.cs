@@ -6,7 +6,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// Jobs 6-15, played in the example's levels.
+/// Level play in the example's levels.
 /// </summary>
 public class LevelTests {
 

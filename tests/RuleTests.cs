@@ -3,7 +3,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// The rules that the level jobs rest on.
+/// The rules that level play rests on.
 /// </summary>
 public class RuleTests {
 

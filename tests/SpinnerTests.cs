@@ -4,7 +4,7 @@ using Xunit;
 [assembly: CollectionBehavior( DisableTestParallelization = true )]
 
 /// <summary>
-/// Job 16: the spinners turn at rotationPS and keep the angle in 0 to 360 across the wrap.
+/// The spinners turn at rotationPS and keep the angle in 0 to 360 across the wrap.
 /// </summary>
 public class SpinnerTests {
 

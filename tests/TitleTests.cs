@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 1-5: the Start scene, the title menu's buttons, and a scene opened directly.
+/// The Start scene, the title menu's buttons, and a scene opened directly.
 /// </summary>
 public class TitleTests {
 
